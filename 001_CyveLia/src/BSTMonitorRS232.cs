@@ -10,7 +10,6 @@ using Sherpa.DataTierInterface;
 using Sherpa.SherpaBSTier;
 using Topos.DatabaseTypes;
 using Topos.TPDBConnection;
-using Topos.ToposUtils;
 using Topos.ToposExceptions;
 using Topos.TPDataTier;
 using WelmeTo.Intf;

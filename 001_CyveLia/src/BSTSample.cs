@@ -14,8 +14,6 @@ using Topos.DatabaseTypes;
 using Topos.TPDataTier;
 using Topos.TPDBConnection;
 using Topos.ToposExceptions;
-using Topos.ToposUtils;
-using Topos.ToposVal;
 
 namespace WelmeTo.StarData
 {

@@ -4,7 +4,6 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTabControl;
-using Topos.Utilities;
 using Sherpa.SherpaBSTier;
 
 namespace WelmeTo.StarData

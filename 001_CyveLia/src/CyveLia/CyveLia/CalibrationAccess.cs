@@ -4,10 +4,8 @@ using System.Data;
 using System.Data.OleDb;
 
 using Topos.TPDataTier;
-using Topos.Utilities;
 using Sherpa.DataTierInterface;
 using Sherpa.BSTierInterface;
-using Topos.SecurityDefs;
 
 namespace WelmeTo.StarData
 {

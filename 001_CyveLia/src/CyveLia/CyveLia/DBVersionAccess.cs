@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.OleDb;
 
 using Topos.TPDataTier;
-using Topos.Utilities;
 using Sherpa.DataTierInterface;
 using Sherpa.BSTierInterface;
 

@@ -5,7 +5,6 @@ using System.Data.OleDb;
 using System.Threading;
 
 using Topos.TPDataTier;
-using Topos.Utilities;
 using Sherpa.DataTierInterface;
 using Sherpa.BSTierInterface;
 

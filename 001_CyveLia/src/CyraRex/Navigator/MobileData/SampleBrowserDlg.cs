@@ -7,7 +7,6 @@ using Infragistics.Win.UltraWinTabControl;
 
 using Sherpa.SherpaBSTier;
 using Sherpa.BSTierInterface;
-using Sherpa.SherpaDataTierInterface;
 
 
 namespace WelmeTo.StarData {
@@ -151,8 +150,8 @@ namespace WelmeTo.StarData {
             int daysSelected = 0, weeksSelected = 0;
             DateTime startDate = DateTime.MinValue, endDate = DateTime.MinValue;
 
-            dateTimeSelectUC1.GetSelections(ref dateSelectType, ref daysSelected, ref weeksSelected,
-                                            ref startDate, ref endDate);
+            dateTimeSelectUC1.GetSelections(out dateSelectType, out daysSelected, out weeksSelected,
+                                            out startDate, out endDate);
             mSampleBrowserParam.DateSelectType = dateSelectType;
             mSampleBrowserParam.DaysSelected = daysSelected;
             mSampleBrowserParam.WeeksSelected = weeksSelected;

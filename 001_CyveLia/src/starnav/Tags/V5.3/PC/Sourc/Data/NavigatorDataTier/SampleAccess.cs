@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using Sherpa.BSTierInterface;
 using Sherpa.DataTierInterface;
-using Topos.ADOTier;
 using Topos.Utility;
 using Topos.TPDataTier;
 
@@ -288,7 +287,7 @@ namespace WelmeTo.StarData
             }
             if (smplBrwParam.Ise)
             {
-                sb.Append(" ISE_Result, ISE_Units AS [ISE_ConcUnits], ");
+                sb.Append(" ISE_Result, ISE_Conc_Units AS [ISE_ConcUnits], ");
                 sb.Append(" ISE_MV AS [ISE_mV], ISE_MV_Units AS [ISE_MeterUnits], ISE_Temperature, ");
             }
             if (smplBrwParam.Orp)
