@@ -31,6 +31,7 @@ namespace Sherpa.SherpaBSTier
             Text = "Query Browser";
             mPanelSelect.Dock = DockStyle.Left;
             mPanelSelect.Width = 240;
+            mGrid.Name = "grid";
             mGrid.Dock = DockStyle.Fill;
             mGrid.ReadOnly = true;
             mGrid.AllowUserToAddRows = false;

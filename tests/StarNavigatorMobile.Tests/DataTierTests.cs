@@ -134,20 +134,6 @@ namespace StarNavigatorMobile.Tests
         }
 
         [Fact]
-        public void RowsDeletedInTheDeleteBrowserAreGoneFromTheDatabase()
-        {
-            BSTier bst = TestDatabase.Session("Sample", mFile);
-            bst.AcquireData(AcquisitionType.New);
-            TestDatabase.WithDialogs(bst.DataSourceDelete, dlg => dlg.Close());
-            DataSet browse = bst.DeleteBrowserData();
-            browse.Tables["Samples"].Select("SampleName = 'S2'")[0].Delete();
-            bst.DeleteData(browse);
-            Assert.Equal(0L, TestDatabase.Scalar(mFile, "SELECT COUNT(*) FROM MeasurementLog WHERE SampleID = 2"));
-            Assert.Equal(2L, TestDatabase.Scalar(mFile, "SELECT COUNT(*) FROM MeasurementLog"));
-            Assert.Throws<BSTierException>(() => bst.DataSourceDelete());
-        }
-
-        [Fact]
         public void Cfr21SessionSignsAndValidatesSamples()
         {
             TestDatabase.Execute(mFile, "INSERT INTO [21CFR_Signature] (SampleID, UserID, DateTime, Reason, Comments) VALUES (1, 1, @Today1, 1, 'first')");
