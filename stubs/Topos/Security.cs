@@ -34,3 +34,31 @@ namespace Topos.Security
         public string Description { get; set; }
     }
 }
+
+namespace Topos.Security
+{
+    /// <summary>
+    /// Stand-in for the vendor's 21 CFR signing dialog: shows the signing user and takes the
+    /// signature's comments. The host's sign-in service is not rebuilt, so no password is asked.
+    /// </summary>
+    public class CFR21SignDlg : Form
+    {
+        public CFR21SignDlg(CFR21 cfr21, int attempts, bool readOnly)
+        {
+            Text = "21 CFR Signature";
+            ClientSize = new System.Drawing.Size(360, 150);
+            Label lblUser = new Label { Text = "Signed by: " + cfr21.UserName };
+            lblUser.SetBounds(12, 12, 336, 20);
+            TextBox txtComments = new TextBox { Name = "txtComments", Multiline = true, Text = cfr21.Description };
+            txtComments.SetBounds(12, 36, 336, 70);
+            Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK };
+            btnOK.SetBounds(192, 114, 75, 26);
+            btnOK.Click += delegate { cfr21.Description = txtComments.Text; };
+            Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+            btnCancel.SetBounds(273, 114, 75, 26);
+            Controls.AddRange(new Control[] { lblUser, txtComments, btnOK, btnCancel });
+            AcceptButton = btnOK;
+            CancelButton = btnCancel;
+        }
+    }
+}

@@ -9,13 +9,8 @@ using Topos.Security;
 using Topos.SessionTypes;
 using Topos.Utility;
 using System.Resources;
-using ToposTypes;
-using SherpaGraphics;
 using Sherpa.View;
 using Sherpa.View.Chart;
-using WelmeToToposTypes;
-using ChartFX.WinForms;
-using ToposSecurity;
 using Infragistics.Win;
 
 namespace WelmeTo.StarView
@@ -463,5 +458,53 @@ namespace WelmeTo.StarView
 
 		#endregion
 
+	}
+
+	public class StarNavigatorCFR21View : CFR21ResearchView
+	{
+		#region constructors
+
+		/// <summary>
+		/// Constructor
+		/// required for Windows Form Designer support
+		/// </summary>
+		public StarNavigatorCFR21View()
+		{
+		}
+
+		/// <summary>
+		/// Initializes an instance of the class.
+		/// </summary>
+		/// <param name="prop">The property class that was used to create this View and contains its Initialization.</param>
+		/// <param name="iSess">The Session and the interface to Common Code Methods.</param>
+		public StarNavigatorCFR21View(SherpaViewProp prop, ISession iSess) : base ( prop, iSess )
+		{
+		}
+
+		#endregion
+
+		#region Common Methods overriden
+		/// <summary>
+		/// The SampleId of the Samples table
+		/// </summary>
+		protected override string SampleIDField
+		{
+			get { return "SampleID" ; }
+		}
+		/// <summary>
+		/// The SampleName of the Samples table
+		/// </summary>
+		protected override string SampleNameField
+		{
+			get { return "SampleName" ; }
+		}
+		/// <summary>
+		/// The DataTime of the Samples table
+		/// </summary>
+		protected override string DateTimeField
+		{
+			get { return "DateTime" ; }
+		}
+		#endregion
 	}
 }

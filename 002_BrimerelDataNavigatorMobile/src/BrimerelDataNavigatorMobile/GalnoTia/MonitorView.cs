@@ -6,11 +6,8 @@ using System.ComponentModel;
 using System.Data;
 using SoftwareFX.ChartFX;
 using SoftwareFX.ChartFX.Borders;
-using Sherpa.Utils;
 using Sherpa.View;
 using Sherpa.View.Chart;
-using Sherpa.Common;
-using Topos.Utilities;
 using Topos.SessionTypes;
 
 

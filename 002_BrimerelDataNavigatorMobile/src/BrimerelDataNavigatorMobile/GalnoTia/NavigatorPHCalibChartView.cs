@@ -3,7 +3,6 @@ using System.Collections;
 using SoftwareFX.ChartFX;
 using System.Data;
 using System.Drawing.Printing;
-using Sherpa.Common;
 using Sherpa.View;
 using Sherpa.View.Chart;
 using Topos.SessionTypes;

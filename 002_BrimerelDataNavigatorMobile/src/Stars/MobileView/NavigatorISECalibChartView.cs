@@ -3,15 +3,9 @@ using System.Windows.Forms;
 using System.Data;
 using System.ComponentModel;
 using Sherpa.View;
-using Sherpa.View.GuiBits;
-using Sherpa.View.BusObjs;
-using Sherpa.Support;
-using WelmeTo.ViewComponents;
 using SoftwareFX.ChartFX;
 using Topos.SessionTypes;
 using Topos.Security;
-using Topos.GuiBits;
-using WelmeTo.GuiBits;
 namespace WelmeTo.StarView
 {
 	/// <summary>

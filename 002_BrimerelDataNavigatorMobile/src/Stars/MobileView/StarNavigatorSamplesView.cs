@@ -3,21 +3,9 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Resources;
 using Infragistics.Win.UltraWinGrid;
-using Topos.Utils;
 using Topos.SessionTypes;
-using Sherpa.View.BusObjs;
-using Sherpa.View.Metadata;
-using Sherpa.View.ConfigMgmt;
 using Sherpa.View.Research;
-using Sherpa.View.Documents;
 using Sherpa.View;
-using Sherpa.View.GuiBits;
-using _21CFR.Conversion;
-using Sherpa.Support;
-using WelmeTo.ViewComponents;
-using WelmeTo.ViewController;
-using WelmeTo.ParseQt;
-using WelmeTo.GuiBits;
 
 namespace WelmeTo.StarView
 {

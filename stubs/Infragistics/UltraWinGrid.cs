@@ -1,0 +1,167 @@
+// Stand-in for the Infragistics grid (Infragistics.Win.UltraWinGrid), which can't be had: a plain
+// DataGridView showing band 0, with the bands, rows, child bands and cells the views read.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Infragistics.Win
+{
+    public class Appearance { public Color BackColor { get; set; } }
+}
+
+namespace Infragistics.Win.UltraWinGrid
+{
+    public class AfterSelectChangeEventArgs : EventArgs { }
+    public delegate void AfterSelectChangeEventHandler(object sender, AfterSelectChangeEventArgs e);
+
+    public class ColumnHeader { public string Caption { get; set; } }
+
+    public class UltraGridColumn
+    {
+        internal UltraGridColumn(string key) { Key = key; Header = new ColumnHeader { Caption = key }; CellAppearance = new Appearance(); }
+        public string Key { get; private set; }
+        public ColumnHeader Header { get; private set; }
+        public Appearance CellAppearance { get; private set; }
+    }
+
+    /// <summary>A table's layout: band 0 is the bound table, the others its child relations.</summary>
+    public class UltraGridBand
+    {
+        internal UltraGridBand(DataTable table)
+        {
+            Table = table;
+            Columns = new List<UltraGridColumn>();
+            foreach (DataColumn c in table.Columns) Columns.Add(new UltraGridColumn(c.ColumnName));
+        }
+        internal DataTable Table { get; private set; }
+        public List<UltraGridColumn> Columns { get; private set; }
+    }
+
+    public class UltraGridLayout { public List<UltraGridBand> Bands { get; internal set; } }
+
+    public class UltraGridCell { public object Value { get; internal set; } }
+
+    public class UltraGridRow
+    {
+        private readonly UltraGrid mGrid;
+        private readonly int mIndex;
+        private readonly DataRow mRow;
+
+        internal UltraGridRow(UltraGrid grid, int index, DataRow row) { mGrid = grid; mIndex = index; mRow = row; }
+
+        public bool Selected
+        {
+            get { return mIndex >= 0 && mGrid.View.Rows[mIndex].Selected; }
+            set { mGrid.View.Rows[mIndex].Selected = value; }
+        }
+
+        public List<UltraGridCell> Cells
+        {
+            get { return new List<UltraGridCell>(Array.ConvertAll(mRow.ItemArray, v => new UltraGridCell { Value = v })); }
+        }
+
+        public List<UltraGridChildBand> ChildBands
+        {
+            get
+            {
+                List<UltraGridChildBand> bands = new List<UltraGridChildBand>();
+                foreach (UltraGridBand band in mGrid.DisplayLayout.Bands)
+                    foreach (DataRelation rel in mRow.Table.ChildRelations)
+                        if (rel.ChildTable == band.Table)
+                            bands.Add(new UltraGridChildBand(mGrid, band, mRow.GetChildRows(rel)));
+                return bands;
+            }
+        }
+    }
+
+    public class UltraGridChildBand
+    {
+        internal UltraGridChildBand(UltraGrid grid, UltraGridBand band, DataRow[] rows)
+        {
+            Band = band;
+            Rows = new List<UltraGridRow>(Array.ConvertAll(rows, r => new UltraGridRow(grid, -1, r)));
+        }
+        public UltraGridBand Band { get; private set; }
+        public List<UltraGridRow> Rows { get; private set; }
+    }
+
+    public class UltraGrid : UserControl, ISupportInitialize
+    {
+        internal readonly DataGridView View = new DataGridView();
+        private object mDataSource;
+
+        public UltraGrid()
+        {
+            DisplayLayout = new UltraGridLayout { Bands = new List<UltraGridBand>() };
+            View.Dock = DockStyle.Fill;
+            View.ReadOnly = true;
+            View.AllowUserToAddRows = false;
+            View.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            View.SelectionChanged += delegate
+            {
+                if (AfterSelectChange != null && !Disposing && !IsDisposed) AfterSelectChange(this, new AfterSelectChangeEventArgs());
+            };
+            View.DataBindingComplete += delegate { ApplyLayout(); };
+            Controls.Add(View);
+        }
+
+        public event AfterSelectChangeEventHandler AfterSelectChange;
+        public UltraGridLayout DisplayLayout { get; private set; }
+        public string DataMember { get; set; }
+
+        /// <summary>A DataTable, or a DataSet with DataMember naming its table.</summary>
+        public object DataSource
+        {
+            get { return mDataSource; }
+            set
+            {
+                mDataSource = value;
+                DataTable table = value as DataTable ?? (value is DataSet ? ((DataSet)value).Tables[DataMember] : null);
+                DisplayLayout.Bands.Clear();
+                if (table != null)
+                {
+                    DisplayLayout.Bands.Add(new UltraGridBand(table));
+                    foreach (DataRelation rel in table.ChildRelations) DisplayLayout.Bands.Add(new UltraGridBand(rel.ChildTable));
+                }
+                View.DataSource = value;
+                View.DataMember = value is DataSet ? DataMember : "";
+                View.ClearSelection();
+            }
+        }
+
+        public List<UltraGridRow> Rows
+        {
+            get
+            {
+                List<UltraGridRow> rows = new List<UltraGridRow>();
+                for (int i = 0; i < View.Rows.Count; i++)
+                    rows.Add(new UltraGridRow(this, i, ((DataRowView)View.Rows[i].DataBoundItem).Row));
+                return rows;
+            }
+        }
+
+        /// <summary>Shows band 0's captions and cell colours.</summary>
+        public override void Refresh()
+        {
+            ApplyLayout();
+            base.Refresh();
+        }
+
+        private void ApplyLayout()
+        {
+            if (DisplayLayout.Bands.Count == 0) return;
+            foreach (UltraGridColumn col in DisplayLayout.Bands[0].Columns)
+                if (View.Columns.Contains(col.Key))
+                {
+                    View.Columns[col.Key].HeaderText = col.Header.Caption;
+                    if (!col.CellAppearance.BackColor.IsEmpty) View.Columns[col.Key].DefaultCellStyle.BackColor = col.CellAppearance.BackColor;
+                }
+        }
+
+        public void BeginInit() { }
+        public void EndInit() { }
+    }
+}
