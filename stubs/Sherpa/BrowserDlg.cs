@@ -7,6 +7,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using Sherpa.BSTierInterface;
 using Sherpa.DataTierInterface;
+using Topos.ToposExceptions;
+using Topos.Utility;
 
 namespace Sherpa.SherpaBSTier
 {
@@ -66,7 +68,15 @@ namespace Sherpa.SherpaBSTier
         protected virtual void InitDerivedSelectionParam() { }
         protected virtual bool IsDeleteBrowser() { return false; }
         protected virtual bool DeleteSelectedRecords() { return false; }
-        protected virtual DataSet GetBrowserData() { return mBSTier.GetBrowserData(); }
+        protected virtual DataSet GetBrowserData()
+        {
+            try { return mBSTier.GetBrowserData(); }
+            catch (BSTierException e)
+            {
+                ExceptionMessageBox.Show("Failure querying the database to retrieve the Browser Data", e);
+                return null;
+            }
+        }
 
         protected DataTable GetTable(string tableName) { return mDataSet == null ? null : mDataSet.Tables[tableName]; }
 

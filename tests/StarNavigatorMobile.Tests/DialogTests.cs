@@ -19,7 +19,7 @@ namespace StarNavigatorMobile.Tests
             return (T)root.Controls.Find(name, true).Single();
         }
 
-        private static Button ButtonOf(Control root, string text)
+        internal static Button ButtonOf(Control root, string text)
         {
             return All(root).OfType<Button>().First(b => b.Text == text && b.Visible);
         }
