@@ -110,6 +110,11 @@ namespace StarNavigatorMobile.Tests
                 if (!(dlg is DBMgrBrowserDlg)) { dlg.DialogResult = DialogResult.Yes; return; }
                 if (step++ > 0) { dlg.Close(); return; }
                 Assert.Equal(2, Find<DataGridView>(dlg, "grid").Rows.Count);
+                // A range that ends before it starts leaves the query as it was.
+                All(dlg).OfType<RadioButton>().First(r => r.Text == "From - To").Checked = true;
+                All(dlg).OfType<DateTimePicker>().First().Value = TestDatabase.Today.AddDays(5);
+                ButtonOf(dlg, "Apply").PerformClick();
+                Assert.Equal(2, Find<DataGridView>(dlg, "grid").Rows.Count);
                 SelectRows(dlg, "S2");
                 ButtonOf(dlg, "Delete").PerformClick();
                 Assert.Single(Find<DataGridView>(dlg, "grid").Rows);
