@@ -21,7 +21,15 @@ namespace WelmeTo.StarView
 		{
 			mProp = prop;
 			Text = "Monitor Setup";
-			ClientSize = new System.Drawing.Size(360, 190);
+			ClientSize = new System.Drawing.Size(360, 210);
+			Label lblColumn = new Label();
+			lblColumn.Text = "Column to monitor";
+			lblColumn.SetBounds(12, 8, 160, 18);
+			Label lblAlias = new Label();
+			lblAlias.Text = "Alias";
+			lblAlias.SetBounds(184, 8, 164, 18);
+			Controls.Add(lblColumn);
+			Controls.Add(lblAlias);
 			for (int i = 0; i < mMaxMonitors; i++)
 			{
 				cmbColumns[i] = new ComboBox();
@@ -29,10 +37,10 @@ namespace WelmeTo.StarView
 				cmbColumns[i].DropDownStyle = ComboBoxStyle.DropDownList;
 				cmbColumns[i].Items.Add("");
 				cmbColumns[i].Items.AddRange(columns.ToArray());
-				cmbColumns[i].SetBounds(12, 12 + 30 * i, 160, 24);
+				cmbColumns[i].SetBounds(12, 30 + 30 * i, 160, 24);
 				txtAliases[i] = new TextBox();
 				txtAliases[i].Name = "txtAlias" + (i + 1);
-				txtAliases[i].SetBounds(184, 12 + 30 * i, 164, 24);
+				txtAliases[i].SetBounds(184, 30 + 30 * i, 164, 24);
 				if (i < prop.MonitorColumns.Count)
 				{
 					cmbColumns[i].SelectedItem = prop.MonitorColumns[i];
@@ -47,22 +55,22 @@ namespace WelmeTo.StarView
 			cbxAutoScroll.Name = "cbxAutoScroll";
 			cbxAutoScroll.Text = "X-Axis Auto-scroll, range";
 			cbxAutoScroll.Checked = prop.AutoScroll;
-			cbxAutoScroll.SetBounds(12, 104, 170, 24);
+			cbxAutoScroll.SetBounds(12, 122, 170, 24);
 			nudXAxisRange = new NumericUpDown();
 			nudXAxisRange.Name = "nudXAxisRange";
 			nudXAxisRange.Minimum = 1;
 			nudXAxisRange.Maximum = 100000;
 			nudXAxisRange.Value = (decimal)Math.Max(1, prop.MaxXAxisRange);
-			nudXAxisRange.SetBounds(184, 104, 80, 24);
+			nudXAxisRange.SetBounds(184, 122, 80, 24);
 			Button btnOK = new Button();
 			btnOK.Text = "OK";
 			btnOK.DialogResult = DialogResult.OK;
-			btnOK.SetBounds(192, 152, 75, 26);
+			btnOK.SetBounds(192, 172, 75, 26);
 			btnOK.Click += new EventHandler(btnOK_Click);
 			Button btnCancel = new Button();
 			btnCancel.Text = "Cancel";
 			btnCancel.DialogResult = DialogResult.Cancel;
-			btnCancel.SetBounds(273, 152, 75, 26);
+			btnCancel.SetBounds(273, 172, 75, 26);
 			Controls.AddRange(new Control[] { cbxAutoScroll, nudXAxisRange, btnOK, btnCancel });
 			AcceptButton = btnOK;
 			CancelButton = btnCancel;
