@@ -137,8 +137,9 @@ namespace NavigatorHost
                 view.InitializeView(ds, ViewDataState.NewData);
                 session.Views.Add(view);
             }
-            catch (ViewException e)
+            catch (Exception e)
             {
+                // A view that fails to load is closed and reported; the session's other views stay.
                 view.Close();
                 ExceptionMessageBox.Show(view.Text, e);
             }
