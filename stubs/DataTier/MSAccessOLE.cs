@@ -123,8 +123,8 @@ namespace Topos.TPDataTier
                         names.Add(col.ColumnName);
                         insert.Parameters.AddWithValue("@p" + insert.Parameters.Count, row[col]);
                     }
-                insert.CommandText = "INSERT INTO " + TableName + " ([" + string.Join("], [", names) + "]) VALUES (@p"
-                    + string.Join(", @p", names.ConvertAll(n => names.IndexOf(n).ToString())) + ")";
+                insert.CommandText = "INSERT INTO " + TableName + " ([" + string.Join("], [", names) + "]) VALUES ("
+                    + string.Join(", ", insert.Parameters.ConvertAll(p => p.ParameterName)) + ")";
                 using (SqliteCommand cmd = insert.Build(null)) cmd.ExecuteNonQuery();
                 using (SqliteCommand cmd = new SqliteCommand("SELECT last_insert_rowid()", Connection.Inner))
                     return Convert.ToInt32(cmd.ExecuteScalar());

@@ -70,7 +70,7 @@ namespace System.Data.OleDb
     {
         public new OleDbParameter Add(OleDbParameter p) { base.Add(p); return p; }
         public OleDbParameter Add(string name, OleDbType type) { return Add(new OleDbParameter(name, type)); }
-        public OleDbParameter Add(string name, OleDbType type, int size) { return Add(new OleDbParameter(name, type)); }
+        public OleDbParameter Add(string name, OleDbType type, int size) { return Add(name, type); }
         public OleDbParameter AddWithValue(string name, object value) { return Add(new OleDbParameter(name, OleDbType.VarWChar) { Value = value }); }
     }
 

@@ -14,7 +14,7 @@ namespace StarNavigatorMobile.Tests
     {
         private readonly string mFile = TestDatabase.Create();
 
-        private static T Find<T>(Control root, string name) where T : Control
+        internal static T Find<T>(Control root, string name) where T : Control
         {
             return (T)root.Controls.Find(name, true).Single();
         }

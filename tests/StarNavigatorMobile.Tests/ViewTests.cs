@@ -41,11 +41,6 @@ namespace StarNavigatorMobile.Tests
             return view;
         }
 
-        private static T Find<T>(Control root, string name) where T : Control
-        {
-            return (T)root.Controls.Find(name, true).Single();
-        }
-
         private static void Click(ToolBar toolBar)
         {
             typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance)
@@ -74,7 +69,7 @@ namespace StarNavigatorMobile.Tests
             ((SampleBrowserParam)bst.SetupParams).StartDate = TestDatabase.Today.AddDays(-30);
             DataSet ds = bst.AcquireData(AcquisitionType.New);
             NavigatorPHCalibChartView ph = Open((p, s) => new NavigatorPHCalibChartView(p, s), new SherpaViewProp(), bst, ds);
-            Chart chart = Find<Chart>(ph, "chart1");
+            Chart chart = DialogTests.Find<Chart>(ph, "chart1");
             DataTable cal = ds.Tables["Calibration_PH"];
             int today = cal.Rows.IndexOf(cal.Select("PH_CalibrationID = 10")[0]);
             Assert.Equal(2, chart.NSeries);
@@ -84,17 +79,17 @@ namespace StarNavigatorMobile.Tests
             Assert.Equal("pH Calibrations from " + TestDatabase.Today.AddDays(-10).ToShortDateString() + " to "
                 + TestDatabase.Today.ToShortDateString(), chart.Titles[0].Text);
 
-            UltraGrid grid = Find<UltraGrid>(ph, "ultraGrid1");
+            UltraGrid grid = DialogTests.Find<UltraGrid>(ph, "ultraGrid1");
             grid.Rows[1 - today].Selected = true;
             Assert.Equal(1e108, chart.Value[today, 0]);
             Assert.Equal(176.0, chart.Value[1 - today, 0]);
             Assert.Equal("pH Calibration on " + TestDatabase.Today.AddDays(-10).ToShortDateString(), chart.Titles[0].Text);
 
-            Chart ise = Find<Chart>(Open((p, s) => new NavigatorISECalibChartView(p, s), new SherpaViewProp(), bst, ds), "chart1");
+            Chart ise = DialogTests.Find<Chart>(Open((p, s) => new NavigatorISECalibChartView(p, s), new SherpaViewProp(), bst, ds), "chart1");
             Assert.Equal("ISE (ppm)", ise.AxisX.Title.Text);
             Assert.Equal(62.0, ise.Value[0, 1]);
-            Assert.Equal(42.5, Find<Chart>(Open((p, s) => new NavigatorDOCalibChartView(p, s), new SherpaViewProp(), bst, ds), "chart1").Value[0, 0]);
-            Assert.Equal(1400.0, Find<Chart>(Open((p, s) => new NavigatorCondCalibChartView(p, s), new SherpaViewProp(), bst, ds), "chart1").Value[0, 0]);
+            Assert.Equal(42.5, DialogTests.Find<Chart>(Open((p, s) => new NavigatorDOCalibChartView(p, s), new SherpaViewProp(), bst, ds), "chart1").Value[0, 0]);
+            Assert.Equal(1400.0, DialogTests.Find<Chart>(Open((p, s) => new NavigatorCondCalibChartView(p, s), new SherpaViewProp(), bst, ds), "chart1").Value[0, 0]);
 
             BSTier journal = TestDatabase.Session("Journal", mFile);
             Assert.Throws<ViewException>(() => Open((p, s) => new NavigatorDOCalibChartView(p, s), new SherpaViewProp(), journal, journal.AcquireData(AcquisitionType.New)));
@@ -107,18 +102,18 @@ namespace StarNavigatorMobile.Tests
             BSTier bst = TestDatabase.Session("21CFR", mFile);
             DataSet ds = bst.AcquireData(AcquisitionType.New);
             StarNavigatorCFR21View view = Open((p, s) => new StarNavigatorCFR21View(p, s), new SherpaViewProp(), bst, ds);
-            Assert.Equal("S1", Find<Label>(view, "lblSelectedSample").Text);
-            Assert.Equal("Data Validated", Find<Label>(view, "lblValidated").Text);
+            Assert.Equal("S1", DialogTests.Find<Label>(view, "lblSelectedSample").Text);
+            Assert.Equal("Data Validated", DialogTests.Find<Label>(view, "lblValidated").Text);
 
             bool refused = false;
-            TestDatabase.WithDialogs(() => Click(Find<ToolBar>(view, "toolBar1")), dlg => { refused = true; dlg.Close(); });
+            TestDatabase.WithDialogs(() => Click(DialogTests.Find<ToolBar>(view, "toolBar1")), dlg => { refused = true; dlg.Close(); });
             Assert.True(refused);
             Assert.Equal(1L, TestDatabase.Scalar(mFile, "SELECT COUNT(*) FROM [21CFR_Signature]"));
 
             ((BST21CFR)bst).Get21CFRUser().CFRCompliantUser = true;
-            TestDatabase.WithDialogs(() => Click(Find<ToolBar>(view, "toolBar1")), dlg =>
+            TestDatabase.WithDialogs(() => Click(DialogTests.Find<ToolBar>(view, "toolBar1")), dlg =>
             {
-                Find<TextBox>(dlg, "txtComments").Text = "approved";
+                DialogTests.Find<TextBox>(dlg, "txtComments").Text = "approved";
                 dlg.AcceptButton.PerformClick();
             });
             Assert.Equal("approved", TestDatabase.Scalar(mFile, "SELECT Comments FROM [21CFR_Signature] WHERE CfrID = 2"));
@@ -126,7 +121,7 @@ namespace StarNavigatorMobile.Tests
 
             TestDatabase.Execute(mFile, "UPDATE MeasurementLog SET pH_Value = 7.5 WHERE SampleID = 1");
             view.InitializeView(ds, ViewDataState.RefreshData);
-            Assert.Equal("Does Not Validate!", Find<Label>(view, "lblValidated").Text);
+            Assert.Equal("Does Not Validate!", DialogTests.Find<Label>(view, "lblValidated").Text);
         }
 
         [Fact]
@@ -145,23 +140,23 @@ namespace StarNavigatorMobile.Tests
             DataSet ds = bst.AcquireData(AcquisitionType.New);
             MonitorViewProp prop = new MonitorViewProp { TableName = "Samples" };
             MonitorView view = Open((p, s) => new MonitorView(p, s), prop, bst, ds);
-            TestDatabase.WithDialogs(() => Find<Button>(view, "btnSetup").PerformClick(), dlg =>
+            TestDatabase.WithDialogs(() => DialogTests.Find<Button>(view, "btnSetup").PerformClick(), dlg =>
             {
-                Find<ComboBox>(dlg, "cmbColumn1").SelectedItem = "ph";
-                Find<TextBox>(dlg, "txtAlias1").Text = "pH";
-                Find<ComboBox>(dlg, "cmbColumn2").SelectedItem = "Cond";
+                DialogTests.Find<ComboBox>(dlg, "cmbColumn1").SelectedItem = "ph";
+                DialogTests.Find<TextBox>(dlg, "txtAlias1").Text = "pH";
+                DialogTests.Find<ComboBox>(dlg, "cmbColumn2").SelectedItem = "Cond";
                 dlg.AcceptButton.PerformClick();
             });
             Assert.Equal(new object[] { "ph", "Cond" }, prop.MonitorColumns.Cast<object>());
-            Assert.Equal("pH", Find<Label>(view, "lblMonitorLabel1").Text);
-            Assert.Equal("Cond", Find<Label>(view, "lblMonitorLabel2").Text);
-            Assert.False(Find<Label>(view, "lblMonitorVal3").Visible);
+            Assert.Equal("pH", DialogTests.Find<Label>(view, "lblMonitorLabel1").Text);
+            Assert.Equal("Cond", DialogTests.Find<Label>(view, "lblMonitorLabel2").Text);
+            Assert.False(DialogTests.Find<Label>(view, "lblMonitorVal3").Visible);
 
-            Button startStop = Find<Button>(view, "btnStartStop");
+            Button startStop = DialogTests.Find<Button>(view, "btnStartStop");
             startStop.PerformClick();
             Assert.Equal("Stop", startStop.Text);
             DateTime until = DateTime.Now.AddSeconds(15);
-            Label value = Find<Label>(view, "lblMonitorVal1");
+            Label value = DialogTests.Find<Label>(view, "lblMonitorVal1");
             while (value.Text == "" && DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
             startStop.PerformClick();
             Assert.Equal("Start", startStop.Text);
