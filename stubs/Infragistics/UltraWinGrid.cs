@@ -137,8 +137,9 @@ namespace Infragistics.Win.UltraWinGrid
             get
             {
                 List<UltraGridRow> rows = new List<UltraGridRow>();
+                // While the grid rebinds, a row may have no bound item yet; it is not a row of the table.
                 for (int i = 0; i < View.Rows.Count; i++)
-                    rows.Add(new UltraGridRow(this, i, ((DataRowView)View.Rows[i].DataBoundItem).Row));
+                    if (View.Rows[i].DataBoundItem is DataRowView) rows.Add(new UltraGridRow(this, i, ((DataRowView)View.Rows[i].DataBoundItem).Row));
                 return rows;
             }
         }

@@ -24,7 +24,7 @@ namespace StarNavigatorMobile.Tests
             return All(root).OfType<Button>().First(b => b.Text == text && b.Visible);
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> All(Control root)
+        internal static System.Collections.Generic.IEnumerable<Control> All(Control root)
         {
             foreach (Control c in root.Controls)
             {

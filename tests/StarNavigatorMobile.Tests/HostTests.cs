@@ -1,7 +1,9 @@
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
 using NavigatorHost;
+using SoftwareFX.ChartFX;
 using WelmeTo.StarView;
 using Xunit;
 
@@ -35,6 +37,41 @@ namespace StarNavigatorMobile.Tests
                 bool shown = false;
                 TestDatabase.WithDialogs(() => Click(host, "Test connection"), dlg => { shown = true; dlg.Close(); });
                 Assert.True(shown);
+            }
+        }
+
+        [Fact]
+        public void RequeryWithASelectedCalibrationRefreshesTheCharts()
+        {
+            using (NavigatorForm host = new NavigatorForm(TestDatabase.Create()))
+            {
+                host.Show();
+                bool done = false;
+                TestDatabase.WithDialogs(() => Click(host, "Sample"), dlg =>
+                {
+                    if (!done) { done = true; DialogTests.ButtonOf(dlg, "Get All").PerformClick(); }
+                });
+                NavigatorPHCalibChartView ph = host.MdiChildren.OfType<NavigatorPHCalibChartView>().Single();
+                UltraGrid grid = DialogTests.Find<UltraGrid>(ph, "ultraGrid1");
+                grid.Rows[0].Selected = true;
+
+                done = false;
+                TestDatabase.WithDialogs(() => Click(host, "Requery"), dlg =>
+                {
+                    if (done) return;
+                    done = true;
+                    DialogTests.All(dlg).OfType<RadioButton>().First(r => r.Text == "Last days").Checked = true;
+                    DialogTests.All(dlg).OfType<NumericUpDown>().First().Value = 30;
+                    DialogTests.ButtonOf(dlg, "Apply").PerformClick();
+                    DialogTests.ButtonOf(dlg, "Get All").PerformClick();
+                });
+                Application.DoEvents();
+                Assert.Equal(2, grid.Rows.Count);
+                Chart chart = DialogTests.Find<Chart>(ph, "chart1");
+                Assert.Equal(2, chart.NSeries);
+                Assert.Equal(new[] { 177.5, 176.0 }, Enumerable.Range(0, 2).Select(i => chart.Value[i, 0]).OrderByDescending(v => v));
+                grid.Rows[1].Selected = true;
+                Assert.Equal(1, Enumerable.Range(0, 2).Count(i => chart.Value[i, 0] != 1e108));
             }
         }
     }
