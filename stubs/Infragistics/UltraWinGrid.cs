@@ -1,5 +1,6 @@
 // Stand-in for the Infragistics grid (Infragistics.Win.UltraWinGrid), which can't be had: a plain
-// DataGridView showing band 0, with the bands, rows, child bands and cells the views read.
+// DataGridView showing band 0, and below it one DataGridView per child band, following the current
+// row of band 0; with the bands, rows, child bands and cells the views read.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -9,7 +10,13 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-    public class Appearance { public Color BackColor { get; set; } }
+    /// <summary>Raises Changed when set, so that the grid shows the new colour.</summary>
+    public class Appearance
+    {
+        private Color mBackColor;
+        internal event EventHandler Changed;
+        public Color BackColor { get { return mBackColor; } set { mBackColor = value; if (Changed != null) Changed(this, EventArgs.Empty); } }
+    }
 }
 
 namespace Infragistics.Win.UltraWinGrid
@@ -17,11 +24,23 @@ namespace Infragistics.Win.UltraWinGrid
     public class AfterSelectChangeEventArgs : EventArgs { }
     public delegate void AfterSelectChangeEventHandler(object sender, AfterSelectChangeEventArgs e);
 
-    public class ColumnHeader { public string Caption { get; set; } }
+    public class ColumnHeader
+    {
+        private string mCaption;
+        internal event EventHandler Changed;
+        public string Caption { get { return mCaption; } set { mCaption = value; if (Changed != null) Changed(this, EventArgs.Empty); } }
+    }
 
     public class UltraGridColumn
     {
-        internal UltraGridColumn(string key) { Key = key; Header = new ColumnHeader { Caption = key }; CellAppearance = new Appearance(); }
+        internal UltraGridColumn(string key, EventHandler changed)
+        {
+            Key = key;
+            Header = new ColumnHeader { Caption = key };
+            CellAppearance = new Appearance();
+            Header.Changed += changed;
+            CellAppearance.Changed += changed;
+        }
         public string Key { get; private set; }
         public ColumnHeader Header { get; private set; }
         public Appearance CellAppearance { get; private set; }
@@ -30,11 +49,11 @@ namespace Infragistics.Win.UltraWinGrid
     /// <summary>A table's layout: band 0 is the bound table, the others its child relations.</summary>
     public class UltraGridBand
     {
-        internal UltraGridBand(DataTable table)
+        internal UltraGridBand(DataTable table, EventHandler changed)
         {
             Table = table;
             Columns = new List<UltraGridColumn>();
-            foreach (DataColumn c in table.Columns) Columns.Add(new UltraGridColumn(c.ColumnName));
+            foreach (DataColumn c in table.Columns) Columns.Add(new UltraGridColumn(c.ColumnName, changed));
         }
         internal DataTable Table { get; private set; }
         public List<UltraGridColumn> Columns { get; private set; }
@@ -90,29 +109,34 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class UltraGrid : UserControl, ISupportInitialize
     {
-        internal readonly DataGridView View = new DataGridView();
+        internal readonly DataGridView View = NewView();
+        private readonly Panel mChildPanel = new Panel { Dock = DockStyle.Bottom, Height = 200, AutoScroll = true, Visible = false };
+        private readonly List<DataGridView> mChildViews = new List<DataGridView>();
         private object mDataSource;
 
         public UltraGrid()
         {
             DisplayLayout = new UltraGridLayout { Bands = new List<UltraGridBand>() };
             View.Dock = DockStyle.Fill;
-            View.ReadOnly = true;
-            View.AllowUserToAddRows = false;
-            View.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             View.SelectionChanged += delegate
             {
                 if (AfterSelectChange != null && !Disposing && !IsDisposed) AfterSelectChange(this, new AfterSelectChangeEventArgs());
             };
             View.DataBindingComplete += delegate { ApplyLayout(); };
             Controls.Add(View);
+            Controls.Add(mChildPanel);
+        }
+
+        private static DataGridView NewView()
+        {
+            return new DataGridView { ReadOnly = true, AllowUserToAddRows = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect };
         }
 
         public event AfterSelectChangeEventHandler AfterSelectChange;
         public UltraGridLayout DisplayLayout { get; private set; }
         public string DataMember { get; set; }
 
-        /// <summary>A DataTable, or a DataSet with DataMember naming its table.</summary>
+        /// <summary>A DataTable, or a DataSet with DataMember naming its table; each child relation gets a grid bound through it.</summary>
         public object DataSource
         {
             get { return mDataSource; }
@@ -121,11 +145,28 @@ namespace Infragistics.Win.UltraWinGrid
                 mDataSource = value;
                 DataTable table = value as DataTable ?? (value is DataSet ? ((DataSet)value).Tables[DataMember] : null);
                 DisplayLayout.Bands.Clear();
+                foreach (DataGridView child in mChildViews) child.Dispose();
+                mChildViews.Clear();
+                EventHandler changed = delegate { ApplyLayout(); };
                 if (table != null)
                 {
-                    DisplayLayout.Bands.Add(new UltraGridBand(table));
-                    foreach (DataRelation rel in table.ChildRelations) DisplayLayout.Bands.Add(new UltraGridBand(rel.ChildTable));
+                    DisplayLayout.Bands.Add(new UltraGridBand(table, changed));
+                    foreach (DataRelation rel in table.ChildRelations)
+                    {
+                        DisplayLayout.Bands.Add(new UltraGridBand(rel.ChildTable, changed));
+                        DataGridView child = NewView();
+                        child.Name = rel.RelationName;
+                        child.Dock = DockStyle.Top;
+                        child.Height = 70;
+                        child.DataBindingComplete += delegate { ApplyLayout(); };
+                        mChildPanel.Controls.Add(child);
+                        child.BringToFront();
+                        mChildViews.Add(child);
+                        child.DataSource = value;
+                        child.DataMember = (value is DataSet ? DataMember + "." : "") + rel.RelationName;
+                    }
                 }
+                mChildPanel.Visible = mChildViews.Count > 0;
                 View.DataSource = value;
                 View.DataMember = value is DataSet ? DataMember : "";
                 View.ClearSelection();
@@ -144,7 +185,7 @@ namespace Infragistics.Win.UltraWinGrid
             }
         }
 
-        /// <summary>Shows band 0's captions and cell colours.</summary>
+        /// <summary>Shows each band's captions and cell colours.</summary>
         public override void Refresh()
         {
             ApplyLayout();
@@ -153,13 +194,16 @@ namespace Infragistics.Win.UltraWinGrid
 
         private void ApplyLayout()
         {
-            if (DisplayLayout.Bands.Count == 0) return;
-            foreach (UltraGridColumn col in DisplayLayout.Bands[0].Columns)
-                if (View.Columns.Contains(col.Key))
-                {
-                    View.Columns[col.Key].HeaderText = col.Header.Caption;
-                    if (!col.CellAppearance.BackColor.IsEmpty) View.Columns[col.Key].DefaultCellStyle.BackColor = col.CellAppearance.BackColor;
-                }
+            for (int i = 0; i < DisplayLayout.Bands.Count && i <= mChildViews.Count; i++)
+            {
+                DataGridView view = i == 0 ? View : mChildViews[i - 1];
+                foreach (UltraGridColumn col in DisplayLayout.Bands[i].Columns)
+                    if (view.Columns.Contains(col.Key))
+                    {
+                        view.Columns[col.Key].HeaderText = col.Header.Caption;
+                        if (!col.CellAppearance.BackColor.IsEmpty) view.Columns[col.Key].DefaultCellStyle.BackColor = col.CellAppearance.BackColor;
+                    }
+            }
         }
 
         public void BeginInit() { }

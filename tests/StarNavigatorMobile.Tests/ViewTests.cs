@@ -60,6 +60,9 @@ namespace StarNavigatorMobile.Tests
             Assert.Equal(Color.FromArgb(220, 202, 102), band("DO_CalibrationID").Columns[0].CellAppearance.BackColor);
             Assert.Equal("", band("PH_CalibrationID").Columns[0].Header.Caption);
             Assert.Equal("MethodName", band("MethodNumber").Columns[0].Header.Caption);
+            DataGridView phBand = DialogTests.Find<DataGridView>(view, "CalibrationPHData");
+            Assert.Equal(Color.FromArgb(194, 205, 225), phBand.Columns[0].DefaultCellStyle.BackColor);
+            Assert.Equal("", phBand.Columns[0].HeaderText);
         }
 
         [Fact]
@@ -117,7 +120,8 @@ namespace StarNavigatorMobile.Tests
                 dlg.AcceptButton.PerformClick();
             });
             Assert.Equal("approved", TestDatabase.Scalar(mFile, "SELECT Comments FROM [21CFR_Signature] WHERE CfrID = 2"));
-            Assert.Equal(2, ds.Tables["21CFR_Signature"].Rows.Count);
+            Assert.Equal(new object[] { "first", "approved" }, DialogTests.Find<DataGridView>(view, "21CFRSignatureData").Rows
+                .Cast<DataGridViewRow>().Select(r => ((DataRowView)r.DataBoundItem)["Comments"]));
 
             TestDatabase.Execute(mFile, "UPDATE MeasurementLog SET pH_Value = 7.5 WHERE SampleID = 1");
             view.InitializeView(ds, ViewDataState.RefreshData);
