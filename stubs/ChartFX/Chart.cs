@@ -1,6 +1,6 @@
 // Stand-in for the ChartFX chart control (SoftwareFX.ChartFX), which can't be had: it keeps the
-// series' values, legends, titles and axis settings, and paints each series as a line with its
-// legend and the title, and nothing more.
+// series' values, legends, titles and axis settings, and paints each series as a line (on a log
+// scale where an axis has a LogBase) with its legend and the title, and nothing more.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -39,6 +39,9 @@ namespace SoftwareFX.ChartFX
         internal double ZoomMin = double.NaN, ZoomMax = double.NaN;
         public void Zoom(double min, double max) { ZoomMin = min; ZoomMax = max; }
         public void ZoomOff() { ZoomMin = ZoomMax = double.NaN; }
+
+        /// <summary>Where a value stands on the axis: its logarithm when LogBase is set.</summary>
+        internal double Scale(double value) { return LogBase > 0 ? Math.Log(value, LogBase) : value; }
     }
 
     /// <summary>Series × point values; 1e108 is a point not drawn.</summary>
@@ -188,6 +191,8 @@ namespace SoftwareFX.ChartFX
             if (axis.ForceZero) { min = Math.Min(min, 0); max = Math.Max(max, 0); }
             if (!axis.AutoScale) { min = axis.Min; max = axis.Max; }
             if (!double.IsNaN(axis.ZoomMin)) { min = axis.ZoomMin; max = axis.ZoomMax; }
+            min = axis.Scale(min);
+            max = axis.Scale(max);
             if (min >= max) { min -= 1; max += 1; }
         }
 
@@ -209,7 +214,8 @@ namespace SoftwareFX.ChartFX
             for (int s = 0; s < series.Count; s++)
             {
                 List<PointF> pts = series[s].Value.ConvertAll(p => new PointF(
-                    plot.Left + (float)((p.X - x0) / (x1 - x0) * plot.Width), plot.Bottom - (float)((p.Y - y0) / (y1 - y0) * plot.Height)));
+                    plot.Left + (float)((AxisX.Scale(p.X) - x0) / (x1 - x0) * plot.Width),
+                    plot.Bottom - (float)((AxisY.Scale(p.Y) - y0) / (y1 - y0) * plot.Height)));
                 using (Pen pen = new Pen(Colors[s % Colors.Length], Math.Max(1, LineWidth)))
                 using (Brush brush = new SolidBrush(pen.Color))
                 {
