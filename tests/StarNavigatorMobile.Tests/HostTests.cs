@@ -54,6 +54,8 @@ namespace StarNavigatorMobile.Tests
                 NavigatorPHCalibChartView ph = host.MdiChildren.OfType<NavigatorPHCalibChartView>().Single();
                 UltraGrid grid = DialogTests.Find<UltraGrid>(ph, "ultraGrid1");
                 grid.Rows[0].Selected = true;
+                StarNavigatorSamplesView samples = host.MdiChildren.OfType<StarNavigatorSamplesView>().Single();
+                samples.SetRowSelected(1);
 
                 done = false;
                 TestDatabase.WithDialogs(() => Click(host, "Requery"), dlg =>
@@ -66,6 +68,7 @@ namespace StarNavigatorMobile.Tests
                     DialogTests.ButtonOf(dlg, "Get All").PerformClick();
                 });
                 Application.DoEvents();
+                Assert.Equal(3, samples.Grid.Rows.Count);
                 Assert.Equal(2, grid.Rows.Count);
                 Chart chart = DialogTests.Find<Chart>(ph, "chart1");
                 Assert.Equal(2, chart.NSeries);
