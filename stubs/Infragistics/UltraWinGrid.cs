@@ -180,7 +180,10 @@ namespace Infragistics.Win.UltraWinGrid
                 List<UltraGridRow> rows = new List<UltraGridRow>();
                 // While the grid rebinds, a row may have no bound item yet; it is not a row of the table.
                 for (int i = 0; i < View.Rows.Count; i++)
-                    if (View.Rows[i].DataBoundItem is DataRowView) rows.Add(new UltraGridRow(this, i, ((DataRowView)View.Rows[i].DataBoundItem).Row));
+                {
+                    DataRowView item = View.Rows[i].DataBoundItem as DataRowView;
+                    if (item != null) rows.Add(new UltraGridRow(this, i, item.Row));
+                }
                 return rows;
             }
         }

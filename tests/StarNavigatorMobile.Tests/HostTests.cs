@@ -18,6 +18,13 @@ namespace StarNavigatorMobile.Tests
             items.First(i => i.Text == text).PerformClick();
         }
 
+        /// <summary>Clicks the menu item and answers the first dialog that it opens.</summary>
+        private static void Click(Form host, string text, System.Action<Form> answer)
+        {
+            bool done = false;
+            TestDatabase.WithDialogs(() => Click(host, text), dlg => { if (!done) { done = true; answer(dlg); } });
+        }
+
         [Fact]
         public void HostOpensTheSessionsViewsAndShowsTheAddInsErrors()
         {
@@ -25,11 +32,7 @@ namespace StarNavigatorMobile.Tests
             using (NavigatorForm host = new NavigatorForm(file))
             {
                 host.Show();
-                bool done = false;
-                TestDatabase.WithDialogs(() => Click(host, "Sample"), dlg =>
-                {
-                    if (!done) { done = true; DialogTests.ButtonOf(dlg, "Get All").PerformClick(); }
-                });
+                Click(host, "Sample", dlg => DialogTests.ButtonOf(dlg, "Get All").PerformClick());
                 Assert.Equal(5, host.MdiChildren.Length);
                 Assert.IsType<NavigatorCondCalibChartView>(host.ActiveMdiChild);
 
@@ -46,22 +49,15 @@ namespace StarNavigatorMobile.Tests
             using (NavigatorForm host = new NavigatorForm(TestDatabase.Create()))
             {
                 host.Show();
-                bool done = false;
-                TestDatabase.WithDialogs(() => Click(host, "Sample"), dlg =>
-                {
-                    if (!done) { done = true; DialogTests.ButtonOf(dlg, "Get All").PerformClick(); }
-                });
+                Click(host, "Sample", dlg => DialogTests.ButtonOf(dlg, "Get All").PerformClick());
                 NavigatorPHCalibChartView ph = host.MdiChildren.OfType<NavigatorPHCalibChartView>().Single();
                 UltraGrid grid = DialogTests.Find<UltraGrid>(ph, "ultraGrid1");
                 grid.Rows[0].Selected = true;
                 StarNavigatorSamplesView samples = host.MdiChildren.OfType<StarNavigatorSamplesView>().Single();
                 samples.SetRowSelected(1);
 
-                done = false;
-                TestDatabase.WithDialogs(() => Click(host, "Requery"), dlg =>
+                Click(host, "Requery", dlg =>
                 {
-                    if (done) return;
-                    done = true;
                     DialogTests.All(dlg).OfType<RadioButton>().First(r => r.Text == "Last days").Checked = true;
                     DialogTests.All(dlg).OfType<NumericUpDown>().First().Value = 30;
                     DialogTests.ButtonOf(dlg, "Apply").PerformClick();
