@@ -1,5 +1,6 @@
 // Stand-in for the host's view framework (Sherpa.View, Sherpa.View.Chart, Sherpa.View.Research):
 // a view is a Form that the host shows as an MDI child, built from its prop and the session.
+// Its PanelMain fills the view only while it holds controls, so it covers no view's own layout.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -39,6 +40,9 @@ namespace Sherpa.View
         public SherpaView()
         {
             mPanelMain.Dock = DockStyle.Fill;
+            mPanelMain.Visible = false;
+            mPanelMain.ControlAdded += (s, e) => mPanelMain.Visible = true;
+            mPanelMain.ControlRemoved += (s, e) => mPanelMain.Visible = mPanelMain.Controls.Count > 0;
             Controls.Add(mPanelMain);
         }
 

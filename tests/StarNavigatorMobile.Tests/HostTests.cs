@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -40,6 +41,22 @@ namespace StarNavigatorMobile.Tests
                 bool shown = false;
                 TestDatabase.WithDialogs(() => Click(host, "Test connection"), dlg => { shown = true; dlg.Close(); });
                 Assert.True(shown);
+            }
+        }
+
+        [Fact]
+        public void ACalibrationChartViewShowsItsGrid()
+        {
+            using (NavigatorForm host = new NavigatorForm(TestDatabase.Create()))
+            {
+                host.Show();
+                Click(host, "Sample", dlg => DialogTests.ButtonOf(dlg, "Get All").PerformClick());
+                NavigatorPHCalibChartView ph = host.MdiChildren.OfType<NavigatorPHCalibChartView>().Single();
+                ph.WindowState = FormWindowState.Maximized;
+                Application.DoEvents();
+                Panel grid = DialogTests.Find<Panel>(ph, "pnlGrid");
+                Point inside = new Point(grid.Left + grid.Width / 2, grid.Top + grid.Height / 2);
+                Assert.Same(grid, ph.GetChildAtPoint(inside));
             }
         }
 
