@@ -1,6 +1,7 @@
 // Stand-in for the ChartFX chart control (SoftwareFX.ChartFX), which can't be had: it keeps the
-// series' values, legends, titles and axis settings, and paints each series as a line (on a log
-// scale where an axis has a LogBase) with its legend and the title, and nothing more.
+// series' values, legends, titles and axis settings, and paints each series as a line with a
+// marker of MarkerSize at each point (on a log scale where an axis has a LogBase) with its legend
+// and the title, and nothing more.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -220,6 +221,7 @@ namespace SoftwareFX.ChartFX
                 using (Brush brush = new SolidBrush(pen.Color))
                 {
                     if (pts.Count > 1) g.DrawLines(pen, pts.ToArray());
+                    foreach (PointF p in pts) g.FillRectangle(brush, p.X - MarkerSize / 2f, p.Y - MarkerSize / 2f, MarkerSize, MarkerSize);
                     g.DrawString(series[s].Key, Font, brush, plot.Right + 8, plot.Top + 16 * s);
                 }
             }
