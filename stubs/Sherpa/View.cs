@@ -41,8 +41,9 @@ namespace Sherpa.View
         {
             mPanelMain.Dock = DockStyle.Fill;
             mPanelMain.Visible = false;
-            mPanelMain.ControlAdded += (s, e) => mPanelMain.Visible = true;
-            mPanelMain.ControlRemoved += (s, e) => mPanelMain.Visible = mPanelMain.Controls.Count > 0;
+            ControlEventHandler holdsControls = (s, e) => mPanelMain.Visible = mPanelMain.Controls.Count > 0;
+            mPanelMain.ControlAdded += holdsControls;
+            mPanelMain.ControlRemoved += holdsControls;
             Controls.Add(mPanelMain);
         }
 

@@ -26,14 +26,21 @@ namespace StarNavigatorMobile.Tests
             TestDatabase.WithDialogs(() => Click(host, text), dlg => { if (!done) { done = true; answer(dlg); } });
         }
 
+        /// <summary>The host on the database, with a Sample session of all the browser's samples open.</summary>
+        private static NavigatorForm OpenSampleSession(string file)
+        {
+            NavigatorForm host = new NavigatorForm(file);
+            host.Show();
+            Click(host, "Sample", dlg => DialogTests.ButtonOf(dlg, "Get All").PerformClick());
+            return host;
+        }
+
         [Fact]
         public void HostOpensTheSessionsViewsAndShowsTheAddInsErrors()
         {
             string file = TestDatabase.Create();
-            using (NavigatorForm host = new NavigatorForm(file))
+            using (NavigatorForm host = OpenSampleSession(file))
             {
-                host.Show();
-                Click(host, "Sample", dlg => DialogTests.ButtonOf(dlg, "Get All").PerformClick());
                 Assert.Equal(5, host.MdiChildren.Length);
                 Assert.IsType<NavigatorCondCalibChartView>(host.ActiveMdiChild);
 
@@ -47,10 +54,8 @@ namespace StarNavigatorMobile.Tests
         [Fact]
         public void ACalibrationChartViewShowsItsGrid()
         {
-            using (NavigatorForm host = new NavigatorForm(TestDatabase.Create()))
+            using (NavigatorForm host = OpenSampleSession(TestDatabase.Create()))
             {
-                host.Show();
-                Click(host, "Sample", dlg => DialogTests.ButtonOf(dlg, "Get All").PerformClick());
                 NavigatorPHCalibChartView ph = host.MdiChildren.OfType<NavigatorPHCalibChartView>().Single();
                 ph.WindowState = FormWindowState.Maximized;
                 Application.DoEvents();
@@ -63,10 +68,8 @@ namespace StarNavigatorMobile.Tests
         [Fact]
         public void RequeryWithASelectedCalibrationRefreshesTheCharts()
         {
-            using (NavigatorForm host = new NavigatorForm(TestDatabase.Create()))
+            using (NavigatorForm host = OpenSampleSession(TestDatabase.Create()))
             {
-                host.Show();
-                Click(host, "Sample", dlg => DialogTests.ButtonOf(dlg, "Get All").PerformClick());
                 NavigatorPHCalibChartView ph = host.MdiChildren.OfType<NavigatorPHCalibChartView>().Single();
                 UltraGrid grid = DialogTests.Find<UltraGrid>(ph, "ultraGrid1");
                 grid.Rows[0].Selected = true;
