@@ -41,7 +41,7 @@ namespace NavigatorHost
             mDatabaseFile = databaseFile;
             Text = "Star Navigator - " + databaseFile;
             IsMdiContainer = true;
-            Size = new System.Drawing.Size(1200, 850);
+            Size = new System.Drawing.Size(1200, 580);
             ToolStripMenuItem session = new ToolStripMenuItem("Session");
             ToolStripMenuItem newSession = new ToolStripMenuItem("New session");
             ToolStripMenuItem fromQuery = new ToolStripMenuItem("New session from saved query");

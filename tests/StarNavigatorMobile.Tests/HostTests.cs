@@ -57,8 +57,6 @@ namespace StarNavigatorMobile.Tests
             using (NavigatorForm host = OpenSampleSession(TestDatabase.Create()))
             {
                 NavigatorPHCalibChartView ph = host.MdiChildren.OfType<NavigatorPHCalibChartView>().Single();
-                ph.WindowState = FormWindowState.Maximized;
-                Application.DoEvents();
                 Panel grid = DialogTests.Find<Panel>(ph, "pnlGrid");
                 Point inside = new Point(grid.Left + grid.Width / 2, grid.Top + grid.Height / 2);
                 Assert.Same(grid, ph.GetChildAtPoint(inside));
