@@ -66,6 +66,7 @@ namespace StarNavigatorMobile.Tests
         [Fact]
         public void SampleSessionReadsSamplesWithMethodAndCalibrationsAndRequeryDoesNotDuplicate()
         {
+            TestDatabase.Execute(mFile, "UPDATE MeasurementLog SET DO_CalibrationID = -1 WHERE SampleID = 2");
             BSTier bst = TestDatabase.Session("Sample", mFile);
             bst.GetBrowserData();
             DataSet ds = bst.AcquireData(AcquisitionType.New);
@@ -79,6 +80,7 @@ namespace StarNavigatorMobile.Tests
             Assert.Single(s1.GetChildRows("MethodData"));
             Assert.Single(ds.Tables["Calibration_TempPH"].Rows);
             Assert.Equal(50, ds.Tables["Samples"].Select("SampleName = 'S2'")[0].GetChildRows("CalibrationISEData").Single()["ISE_CalibrationID"]);
+            Assert.Equal(DBNull.Value, ds.Tables["Samples"].Select("SampleName = 'S2'")[0]["DO_CalibrationID"]);
 
             Assert.Same(ds, bst.AcquireData(AcquisitionType.Requery));
             Assert.Equal(2, ds.Tables["Samples"].Rows.Count);

@@ -35,7 +35,7 @@ namespace WelmeTo.StarData
         /// </summary>
         private void FixCalibIDFields(DataSet ds)
         {
-            int val;
+            int? val;
             int phCalibID = ds.Tables[this.TableName].Columns.IndexOf("PH_CalibrationID");
             int iseCalibID = ds.Tables[this.TableName].Columns.IndexOf("ISE_CalibrationID");
             int orpCalibID = ds.Tables[this.TableName].Columns.IndexOf("ORP_CalibrationID");
@@ -48,14 +48,14 @@ namespace WelmeTo.StarData
                 {
                     if (phCalibID != -1)
                     {
-                        val = (int)ds.Tables[this.TableName].Rows[i][phCalibID];
+                        val = ds.Tables[this.TableName].Rows[i][phCalibID] as int?;
                         if (val == -1)
                             ds.Tables[this.TableName].Rows[i][phCalibID] = System.DBNull.Value;
                     }
 
                     if (iseCalibID != -1)
                     {
-                        val = (int)ds.Tables[this.TableName].Rows[i][iseCalibID];
+                        val = ds.Tables[this.TableName].Rows[i][iseCalibID] as int?;
                         if (val == -1)
                             ds.Tables[this.TableName].Rows[i][iseCalibID] = System.DBNull.Value;
                     }
@@ -63,7 +63,7 @@ namespace WelmeTo.StarData
 
                     if (orpCalibID != -1)
                     {
-                        val = (int)ds.Tables[this.TableName].Rows[i][orpCalibID];
+                        val = ds.Tables[this.TableName].Rows[i][orpCalibID] as int?;
                         if (val == -1)
                             ds.Tables[this.TableName].Rows[i][orpCalibID] = System.DBNull.Value;
                     }
@@ -71,14 +71,14 @@ namespace WelmeTo.StarData
 
                     if (condCalibID != -1)
                     {
-                        val = (int)ds.Tables[this.TableName].Rows[i][condCalibID];
+                        val = ds.Tables[this.TableName].Rows[i][condCalibID] as int?;
                         if (val == -1)
                             ds.Tables[this.TableName].Rows[i][condCalibID] = System.DBNull.Value;
                     }
 
                     if (doCalibID != -1)
                     {
-                        val = (int)ds.Tables[this.TableName].Rows[i][doCalibID];
+                        val = ds.Tables[this.TableName].Rows[i][doCalibID] as int?;
                         if (val == -1)
                             ds.Tables[this.TableName].Rows[i][doCalibID] = System.DBNull.Value;
                     }
