@@ -162,6 +162,8 @@ namespace Infragistics.Win.UltraWinGrid
                         mChildPanel.Controls.Add(child);
                         child.BringToFront();
                         mChildViews.Add(child);
+                        // Mono can't bind through a relation of an empty table: such a child grid stays empty.
+                        if (table.Rows.Count == 0) continue;
                         child.DataSource = value;
                         child.DataMember = (value is DataSet ? DataMember + "." : "") + rel.RelationName;
                     }

@@ -126,6 +126,10 @@ namespace StarNavigatorMobile.Tests
             TestDatabase.Execute(mFile, "UPDATE MeasurementLog SET pH_Value = 7.5 WHERE SampleID = 1");
             view.InitializeView(ds, ViewDataState.RefreshData);
             Assert.Equal("Does Not Validate!", DialogTests.Find<Label>(view, "lblValidated").Text);
+
+            TestDatabase.Execute(mFile, "DELETE FROM [21CFR_Signature]");
+            BSTier none = TestDatabase.Session("21CFR", mFile);
+            Assert.Equal(0, Open((p, s) => new StarNavigatorCFR21View(p, s), new SherpaViewProp(), none, none.AcquireData(AcquisitionType.New)).SessData.Tables["Samples"].Rows.Count);
         }
 
         [Fact]

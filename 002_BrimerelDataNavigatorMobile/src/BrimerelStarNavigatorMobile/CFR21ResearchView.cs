@@ -140,6 +140,7 @@ namespace WelmeTo.StarView
 			// Get the SampleID.
 			//
 			CurrencyManager cm = (CurrencyManager)sender;
+			if (cm.Count == 0) { mSelectedSampleID = -1; return; }
 			DataRowView drv = (System.Data.DataRowView)cm.Current;
 			mSelectedSampleID = Convert.ToInt32(drv.Row[SampleIDField].ToString());
 			lblSelectedSample.Text = drv.Row[SampleNameField].ToString();
