@@ -202,8 +202,8 @@ namespace WelmeTo.StarView
 			DataTable dt = ChartData;
 			if((dt != null) && (dt.Columns.Count > 0)) 
 			{
-				// Date column of form 'dd-MMM-yyyy' can't be plotted with auto-scaling due to QuaFX limitation.
-				// The format must be 'yyyy-MM-dd' which will sort correctly in QuaFX to see the horizontal "window shift".
+				// Date column of form 'dd-MMM-yyyy' can't be plotted with auto-scaling due to ChartFX limitation.
+				// The format must be 'yyyy-MM-dd' which will sort correctly in ChartFX to see the horizontal "window shift".
 				string colType = dt.Columns[0].DataType.ToString(); ;
 				if((colType == "System.String") || 
                     ((colType == "System.DateTime") && (mProp.IntervalType == ChartViewProp.ChartIntervalType.DATE_DAY)))
