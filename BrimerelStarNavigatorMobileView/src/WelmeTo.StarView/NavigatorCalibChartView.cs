@@ -399,7 +399,7 @@ namespace WelmeTo.StarView
 			this.Name = "NavigatorCalibChartView";
 			this.Text = "pH Calibration Plots";
 			this.ViewText = "pH Calibration Plots";
-			this.Load += new System.EventHandler(this.NavigatorPHCalibChartView_Load);
+			this.Load += new System.EventHandler(this.NavigatorCalibChartView_Load);
 			this.pnlChart.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.ultraGrid1)).EndInit();
 			this.pnlGrid.ResumeLayout(false);
@@ -408,7 +408,7 @@ namespace WelmeTo.StarView
 		}
 		#endregion
 
-		private void NavigatorPHCalibChartView_Load(object sender, System.EventArgs e)
+		private void NavigatorCalibChartView_Load(object sender, System.EventArgs e)
 		{
 			int height = Parent.Height;
 

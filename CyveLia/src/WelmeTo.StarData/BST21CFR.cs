@@ -201,7 +201,7 @@ namespace WelmeTo.StarData
 
 		public void Save21CFRData( Topos.Security.CFR21 cfr21, int sampleID )
 		{
-			int sampleKeyID = -1;
+			int signatureKeyID = -1;
 			int userKeyID = -1;
 
 			try
@@ -213,13 +213,13 @@ namespace WelmeTo.StarData
 
 				// Save the 21 CFR Signature
 				BSTCFR21 bstCFR21 = new BSTCFR21( mProviderDravonix, cfr21 );
-				sampleKeyID = bstCFR21.SaveCFR21Signature( sampleID, userKeyID );
-				if( sampleKeyID == -1 )
+				signatureKeyID = bstCFR21.SaveCFR21Signature( sampleID, userKeyID );
+				if( signatureKeyID == -1 )
 					throw new BSTierException( "Failed Saving 21 CFR signature to database" );
 
 				// Update local data with new signature
 				CFR21DataAccess cfr21Data = (CFR21DataAccess)mIGetData21CFR;
-				cfr21Data.AppendNewRecord( mDataSet, sampleKeyID );
+				cfr21Data.AppendNewRecord( mDataSet, signatureKeyID );
 			}
 			catch( DataTierException dte )
 			{

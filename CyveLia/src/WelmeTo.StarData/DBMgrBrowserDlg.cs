@@ -161,10 +161,10 @@ namespace WelmeTo.StarData
         /// <returns></returns>
         protected override DataSet GetBrowserData()
         {
-            DataSet dataSetYoungest = null;
+            DataSet browserData = null;
             try
             {
-                dataSetYoungest = BSTierRef.DeleteBrowserData();
+                browserData = BSTierRef.DeleteBrowserData();
             }
             catch (Topos.ToposExceptions.BSTierException exc)
             {
@@ -180,7 +180,7 @@ namespace WelmeTo.StarData
                 btnApply.Enabled = false;
             }
 
-            return dataSetYoungest;
+            return browserData;
         }
         /// <summary>
         /// Delete the selected records from database.
@@ -645,7 +645,7 @@ namespace WelmeTo.StarData
             this.ClientSize = new System.Drawing.Size(1056, 678);
             this.Controls.Add(this.panelSelect);
             this.Name = "DBMgrBrowserDlg";
-            this.Load += new System.EventHandler(this.SampleBrowserDlg_Load);
+            this.Load += new System.EventHandler(this.DBMgrBrowserDlg_Load);
             this.ultraTabPageControl1.ResumeLayout(false);
             this.ultraTabPageControl2.ResumeLayout(false);
             this.groupBox1.ResumeLayout(false);
@@ -664,7 +664,7 @@ namespace WelmeTo.StarData
         {
             btnApply.Enabled = true;
         }
-        private void SampleBrowserDlg_Load(object sender, EventArgs e)
+        private void DBMgrBrowserDlg_Load(object sender, EventArgs e)
         {
             // Move Panel to HostPanel in BrowserDlg
             this.Controls.Remove(this.panelSelect);

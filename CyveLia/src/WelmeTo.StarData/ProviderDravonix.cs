@@ -14,16 +14,16 @@ namespace WelmeTo.StarData
         const String mSalt = "SALT_PLACEHOLDER";
         private IGetData iGetData;
         private ASCIIEncoding mTextConverter;
-        private RijndaelManaged mTheMan;
+        private RijndaelManaged mRijndael;
 
         //Key table placeholder, the real table is supplied at deployment
-        byte[] mTT = new byte[96];
+        byte[] mKeyTable = new byte[96];
             
         //default constructor
         public ProviderDravonix()
         {
             mTextConverter = new ASCIIEncoding();
-            mTheMan = new RijndaelManaged();
+            mRijndael = new RijndaelManaged();
         }
         
         //provides encryption algorithm for any XML header data
@@ -45,7 +45,7 @@ namespace WelmeTo.StarData
                 for (int i = 0; i < 8; i += 2)
                 {
                     k = rs1[i + 1];
-                    Buffer.BlockCopy(mTT, rs1[i], keyObf, j, k);
+                    Buffer.BlockCopy(mKeyTable, rs1[i], keyObf, j, k);
                     j += k;
                 }
                 //Reset the vars and spin the IV table
@@ -54,12 +54,12 @@ namespace WelmeTo.StarData
                 for (int i = 8; i < 14; i += 2)
                 {
                     k = rs1[i + 1];
-                    Buffer.BlockCopy(mTT, rs1[i], ivObf, j, k);
+                    Buffer.BlockCopy(mKeyTable, rs1[i], ivObf, j, k);
                     j += k;
                 }
 
                 ICryptoTransform encryptor =
-                    mTheMan.CreateEncryptor(keyObf, ivObf);
+                    mRijndael.CreateEncryptor(keyObf, ivObf);
 
                 // Free the temporaries
                 keyObf = null;
@@ -120,7 +120,7 @@ namespace WelmeTo.StarData
                 for (int i = 0; i < 8; i += 2)
                 {
                     k = rs1[i + 1];
-                    Buffer.BlockCopy(mTT, rs1[i], keyObf, j, k);
+                    Buffer.BlockCopy(mKeyTable, rs1[i], keyObf, j, k);
                     j += k;
                 }
                 //Reset the vars and spin the IV table
@@ -129,13 +129,13 @@ namespace WelmeTo.StarData
                 for (int i = 8; i < 14; i += 2)
                 {
                     k = rs1[i + 1];
-                    Buffer.BlockCopy(mTT, rs1[i], ivObf, j, k);
+                    Buffer.BlockCopy(mKeyTable, rs1[i], ivObf, j, k);
                     j += k;
                 }
 
 
                 ICryptoTransform decryptor =
-                mTheMan.CreateDecryptor(keyObf, ivObf);
+                mRijndael.CreateDecryptor(keyObf, ivObf);
 
                 // Free the temporaries
                 keyObf = null;
