@@ -204,7 +204,7 @@ namespace WelmeTo.StarView
 			{
 				// Date column of form 'dd-MMM-yyyy' can't be plotted with auto-scaling due to ChartFX limitation.
 				// The format must be 'yyyy-MM-dd' which will sort correctly in ChartFX to see the horizontal "window shift".
-				string colType = dt.Columns[0].DataType.ToString(); ;
+				string colType = dt.Columns[0].DataType.ToString();
 				if((colType == "System.String") || 
                     ((colType == "System.DateTime") && (mProp.IntervalType == ChartViewProp.ChartIntervalType.DATE_DAY)))
 				{
@@ -236,7 +236,7 @@ namespace WelmeTo.StarView
 				int textSize = (int)(strLen*fontSize);
 				if(textSize > labelSize) 
 				{
-					float newFontSize = (((float)labelSize/(float)textSize)*fontSize)+(float)1;
+					float newFontSize = (((float)labelSize/textSize)*fontSize)+1;
 					label.Font = new Font(label.Font.FontFamily,newFontSize);
 				}
 			}

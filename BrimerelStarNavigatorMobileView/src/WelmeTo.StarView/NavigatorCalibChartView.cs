@@ -202,8 +202,6 @@ namespace WelmeTo.StarView
 				chart1.SerLeg[i] = date.ToString() + "  ID#"  
 					+ mCalibTable.Rows[i][mCalIdOrdinal].ToString();
 
-				smallDate.CompareTo(date);
-
 				if (smallDate.CompareTo(date) >= 0)
 				{
 					smallDate = date;
@@ -419,14 +417,11 @@ namespace WelmeTo.StarView
 		{
 			mSeriesList.Clear();
 
-			int selectedRowsCount = 0;
-
 			for (int i = 0; i < ultraGrid1.Rows.Count; ++i)
 			{
 				if (ultraGrid1.Rows[i].Selected)
 				{
 					mSeriesList.Add(i);
-					++selectedRowsCount;
 				}
 			}
 

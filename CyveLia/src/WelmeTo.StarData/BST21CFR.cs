@@ -236,7 +236,7 @@ namespace WelmeTo.StarData
 			ICfr21BSTier cfr21Tier = null;
 			if( BSTierInfoRef.OriginalStorageType == StorageType.DATABASE )
 			{
-				cfr21Tier = (ICfr21BSTier)this;
+				cfr21Tier = this;
 			}
 			else
 			{

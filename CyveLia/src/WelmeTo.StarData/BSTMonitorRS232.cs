@@ -88,7 +88,7 @@ namespace WelmeTo.StarData
 			if (!mMonQuant)
 			{
 				// PH
-				mFraction=mRand.NextDouble() * (double)0.2;
+				mFraction=mRand.NextDouble() * 0.2;
 				mLastValuePH -= mFraction;
 				sampleCount++;
 				double tempVal = mLastValuePH;
@@ -109,14 +109,14 @@ namespace WelmeTo.StarData
 				nr["Cond_Units"] = "uS/cm";
 
 				//ORP
-				mFraction=mRand.NextDouble() * (double)0.2;
+				mFraction=mRand.NextDouble() * 0.2;
 				mLastValueORP -= mFraction;
 				val = decimal.Round((decimal)(mLastValueORP), 2);				
 				nr["ORP"] = val.ToString();
 				nr["ORP_Units"] = "RmV";
 	
 				//DO
-				mFraction=mRand.NextDouble() * (double)0.2;
+				mFraction=mRand.NextDouble() * 0.2;
 				mLastValueDO -= mFraction;
 				val = decimal.Round((decimal)(mLastValueDO), 2);				
 				nr["DO"] = val.ToString();

@@ -118,13 +118,13 @@ namespace WelmeTo.StarData
             {
                 // If passed null, just set some defaults
                 dataRow["FullName"] = "";
-                dataRow["Active"] = (bool)true;
-                dataRow["CFR21Rights"] = (bool)false;
-                dataRow["Option1Rights"] = (bool)true;
-                dataRow["Option2Rights"] = (bool)true;
-                dataRow["Option3Rights"] = (bool)true;
-                dataRow["Option4Rights"] = (bool)true;
-                dataRow["Option5Rights"] = (bool)true;
+                dataRow["Active"] = true;
+                dataRow["CFR21Rights"] = false;
+                dataRow["Option1Rights"] = true;
+                dataRow["Option2Rights"] = true;
+                dataRow["Option3Rights"] = true;
+                dataRow["Option4Rights"] = true;
+                dataRow["Option5Rights"] = true;
                 return;
             }
 

@@ -24,8 +24,6 @@ namespace WelmeTo.StarData
 		/// </summary>
 		public void GetBrowserData(DataSet dataSet, ISetupParams brParam)
 		{
-			int rowsEffected = -1;
-
 			string strSelectSql = "";
 			SampleBrowserParam sp = (SampleBrowserParam)brParam;
 			if(brParam.GetType() == typeof(SampleBrowserParam))
@@ -50,7 +48,7 @@ namespace WelmeTo.StarData
 			
 			try
 			{
-				rowsEffected = base.LoadDataSet(dataSet, selectCommand);
+				base.LoadDataSet(dataSet, selectCommand);
 			}
 			catch(DataTierException chex)
 			{
