@@ -169,6 +169,7 @@ namespace Infragistics.Win.UltraWinGrid
                     }
                 }
                 mChildPanel.Visible = mChildViews.Count > 0;
+                View.DataSource = null;
                 View.DataSource = value;
                 View.DataMember = value is DataSet ? DataMember : "";
                 View.ClearSelection();

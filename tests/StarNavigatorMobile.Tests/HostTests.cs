@@ -89,6 +89,15 @@ namespace StarNavigatorMobile.Tests
                 Assert.Equal(new[] { 177.5, 176.0 }, Enumerable.Range(0, 2).Select(i => chart.Value[i, 0]).OrderByDescending(v => v));
                 grid.Rows[1].Selected = true;
                 Assert.Equal(1, Enumerable.Range(0, 2).Count(i => chart.Value[i, 0] != 1e108));
+
+                Click(host, "Requery", dlg =>
+                {
+                    DialogTests.All(dlg).OfType<RadioButton>().First(r => r.Text == "Today").Checked = true;
+                    DialogTests.ButtonOf(dlg, "Apply").PerformClick();
+                    DialogTests.ButtonOf(dlg, "Get All").PerformClick();
+                });
+                Application.DoEvents();
+                Assert.Equal(2, ((DataGridView)samples.Grid.Controls[0]).Rows.Count);
             }
         }
     }
