@@ -95,6 +95,20 @@ namespace StarNavigatorMobile.Tests
         }
 
         [Fact]
+        public void CalibrationAutoDetectFlagsBeyondTheCalibratedPointsAreCleared()
+        {
+            TestDatabase.Execute(mFile, "UPDATE Calibration_PH SET NumPoints = NULL WHERE PH_CalibrationID = 10; UPDATE Calibration_PH SET P3_AutoDetect = 1;"
+                + " UPDATE Calibration_DO SET P2_AutoDetect = 1");
+            BSTier bst = TestDatabase.Session("Sample", mFile);
+            SampleBrowserParam param = (SampleBrowserParam)bst.SetupParams;
+            param.SampleIDs.Add(1);
+            param.SampleIDs.Add(3);
+            DataSet ds = bst.AcquireData(AcquisitionType.New);
+            Assert.Equal(DBNull.Value, ds.Tables["Calibration_DO"].Rows[0]["P2_AutoDetect"]);
+            Assert.Equal(DBNull.Value, ds.Tables["Calibration_PH"].Select("PH_CalibrationID = 11")[0]["P3_AutoDetect"]);
+        }
+
+        [Fact]
         public void QueryParametersAreSavedAndReadBack()
         {
             BSTier sample = TestDatabase.Session("Sample", mFile);

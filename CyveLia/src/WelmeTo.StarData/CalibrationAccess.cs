@@ -84,10 +84,11 @@ namespace WelmeTo.StarData
                 for (int i = 0; i < mDs.Tables[tableName].Rows.Count; i++)
                 {
                     strNumPoints = mDs.Tables[TableName].Rows[i]["NumPoints"].ToString();
+                    if (strNumPoints.Length == 0) continue;
                     numPoints = Convert.ToInt32(strNumPoints);
-                    if (numPoints < 5) mDs.Tables[TableName].Rows[i]["P5_AutoDetect"] = DBNull.Value;
-                    if (numPoints < 4) mDs.Tables[TableName].Rows[i]["P4_AutoDetect"] = DBNull.Value;
-                    if (numPoints < 3) mDs.Tables[TableName].Rows[i]["P3_AutoDetect"] = DBNull.Value;
+                    if (numPoints < 5 && mDs.Tables[TableName].Columns.Contains("P5_AutoDetect")) mDs.Tables[TableName].Rows[i]["P5_AutoDetect"] = DBNull.Value;
+                    if (numPoints < 4 && mDs.Tables[TableName].Columns.Contains("P4_AutoDetect")) mDs.Tables[TableName].Rows[i]["P4_AutoDetect"] = DBNull.Value;
+                    if (numPoints < 3 && mDs.Tables[TableName].Columns.Contains("P3_AutoDetect")) mDs.Tables[TableName].Rows[i]["P3_AutoDetect"] = DBNull.Value;
                     if (numPoints < 2) mDs.Tables[TableName].Rows[i]["P2_AutoDetect"] = DBNull.Value;
                     if (numPoints < 1) mDs.Tables[TableName].Rows[i]["P1_AutoDetect"] = DBNull.Value;
                 }
