@@ -127,6 +127,19 @@ namespace StarNavigatorMobile.Tests
             view.InitializeView(ds, ViewDataState.RefreshData);
             Assert.Equal("Does Not Validate!", DialogTests.Find<Label>(view, "lblValidated").Text);
 
+            // a second signed sample, a copy of S1 whose record then fails to load: one validation a change, and the status is not kept
+            TestDatabase.Execute(mFile, "UPDATE MeasurementLog SET pH_Value = 7.02 WHERE SampleID = 1; CREATE TEMP TABLE Copy AS SELECT * FROM MeasurementLog WHERE SampleID = 1;"
+                + " UPDATE Copy SET SampleID = 4; INSERT INTO MeasurementLog SELECT * FROM Copy; INSERT INTO [21CFR_Signature] (SampleID, UserID, DateTime, Reason) VALUES (4, 1, @Today1, 1)");
+            view.InitializeView(bst.AcquireData(AcquisitionType.Requery), ViewDataState.RefreshData);
+            view.InitializeView(view.SessData, ViewDataState.RefreshData);
+            Assert.Equal("Data Validated", DialogTests.Find<Label>(view, "lblValidated").Text);
+            CurrencyManager samples = (CurrencyManager)view.BindingContext[view.SessData, "Samples"];
+            int other = 1 - samples.Position, failures = 0;
+            TestDatabase.Execute(mFile, "DELETE FROM MeasurementLog WHERE SampleID = " + ((DataRowView)samples.List[other])["SampleID"]);
+            TestDatabase.WithDialogs(() => samples.Position = other, dlg => { failures++; dlg.Close(); });
+            Assert.Equal(1, failures);
+            Assert.NotEqual("Data Validated", DialogTests.Find<Label>(view, "lblValidated").Text);
+
             TestDatabase.Execute(mFile, "DELETE FROM [21CFR_Signature]");
             BSTier none = TestDatabase.Session("21CFR", mFile);
             Assert.Equal(0, Open((p, s) => new StarNavigatorCFR21View(p, s), new SherpaViewProp(), none, none.AcquireData(AcquisitionType.New)).SessData.Tables["Samples"].Rows.Count);
@@ -186,6 +199,8 @@ namespace StarNavigatorMobile.Tests
                 new[] { typeof(SerializationInfo), typeof(StreamingContext) }, null);
             Exception thrown = Assert.Throws<TargetInvocationException>(() => ctor.Invoke(new object[] { newer, new StreamingContext() }));
             Assert.IsType<ViewException>(thrown.InnerException);
+
+            new MonitorView().Dispose();
         }
     }
 }

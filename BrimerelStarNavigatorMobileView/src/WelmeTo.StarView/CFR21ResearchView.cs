@@ -87,6 +87,7 @@ namespace WelmeTo.StarView
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing && components != null) components.Dispose();
 			base.Dispose(disposing);
 		}
 
@@ -125,6 +126,7 @@ namespace WelmeTo.StarView
 			if (mICfr21BSTier != null)
 			{
 				CurrencyManager cm = (CurrencyManager)this.BindingContext[base.SessData, mParentTable];
+				cm.CurrentChanged -= new EventHandler(CurrentChanged);
 				cm.CurrentChanged += new EventHandler(CurrentChanged);
 				CurrentChanged(cm, null);
 			}
@@ -170,6 +172,10 @@ namespace WelmeTo.StarView
 			}
 			catch(Topos.ToposExceptions.BSTierException te)
 			{
+				this.lblValidated.ForeColor = Color.Red;
+				this.lblValidated.Text = "Does Not Validate!";
+				this.pbValidated.Visible = false;
+				this.pbNotValidated.Visible = true;
 				string msg = "There has been a problem linking the selected sample to the re-display window below.  " + 
 					"The re-display information is probably incorrect";
 				ExceptionMessageBox.Show("Currency Manager Failure",msg,te);
@@ -348,6 +354,7 @@ namespace WelmeTo.StarView
 				//
 				CFR21SignDlg frmCFR21 = new CFR21SignDlg(docCFR21,attempts,false);
 				DialogResult result = frmCFR21.ShowDialog();
+				frmCFR21.Dispose();
 				//
 				// If user cancels out, then don't save.
 				//

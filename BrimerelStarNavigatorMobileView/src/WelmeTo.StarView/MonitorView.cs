@@ -45,8 +45,11 @@ namespace WelmeTo.StarView
 		{
 			if( disposing )
 			{
-				mIMonitor.MonitorDispose();
-				mIMonitor.EventNewData -= new WelmeTo.Intf.NewDataHandle(EventNewData);
+				if(mIMonitor != null)
+				{
+					mIMonitor.MonitorDispose();
+					mIMonitor.EventNewData -= new WelmeTo.Intf.NewDataHandle(EventNewData);
+				}
 				if(components != null)
 				{
 					components.Dispose();
@@ -237,7 +240,9 @@ namespace WelmeTo.StarView
 				if(textSize > labelSize) 
 				{
 					float newFontSize = (((float)labelSize/textSize)*fontSize)+1;
+					Font oldFont = label.Font;
 					label.Font = new Font(label.Font.FontFamily,newFontSize);
+					oldFont.Dispose();
 				}
 			}
 		}
